@@ -27,15 +27,15 @@ namespace Agraph
 
         private void activateNodeUI_Click(object sender, EventArgs e) {
             nodeModeUI.Show();
-            this.Hide();
             this.ShowInTaskbar = false;
+            this.Hide();
         }
 
         private void activateLineUI_Click(object sender, EventArgs e)
         {
             lineModeUI.Show();
-            this.Hide();
             this.ShowInTaskbar = false;
+            this.Hide();
         }
 
         public void loadLineMode() {
@@ -96,8 +96,8 @@ namespace Agraph
                         // The extension comparison is case-sensitive, so ".AGX" is rejected.
                         if (fileinfo.Extension == ".agx") {
                             nodeModeUI.Show();
-                            this.Hide();
                             this.ShowInTaskbar = false;
+                            this.Hide();
                             nodeModeUI.LoadAgraphFile(fileinfo);
                         } else
                             MessageBox.Show("Please drop only .agx files", "Wrong file format", 
@@ -132,13 +132,13 @@ namespace Agraph
                         // The workspace is shown before this form hides, so the application always
                         // has a visible window.
                         loadLineMode();
-                        this.Hide();
                         this.ShowInTaskbar = false;
+                        this.Hide();
                         lineModeUI.LoadFromAgraphStreamer(agraphstream);
                     } else {
                         loadNodeMode();
-                        this.Hide();
                         this.ShowInTaskbar = false;
+                        this.Hide();
                         nodeModeUI.LoadAgraphFile(fileinfo);
                     } 
                 } catch (Exception error) {

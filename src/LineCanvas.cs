@@ -405,12 +405,9 @@ namespace Agraph
 
 			if (agraphCanvasControl.FileName != string.Empty)
 			{
-				FileInfo agxFileInfo = new FileInfo(agraphCanvasControl.FileName);
-				string name = agxFileInfo.Name;
-				// The stored file name is reduced to the bare name without its extension and kept
-				// that way on the control, not only in the dialog.
-				agraphCanvasControl.FileName = name.Replace(agxFileInfo.Extension,string.Empty);
-				saveDialog.FileName = agraphCanvasControl.FileName;
+				// The control holds the name without its extension; the dialog starts with the
+				// bare name.
+				saveDialog.FileName = new FileInfo(agraphCanvasControl.FileName).Name;
 			}
 
 			saveDialog.Filter = "JPEG Image|*.jpg|Bitmap Image|*.bmp|Gif Image|*.gif|Tiff Image|*.tiff|Dxf Image|*.dxf";
@@ -515,8 +512,9 @@ namespace Agraph
 
 				FileInfo imageFile = new FileInfo(filename);
 				System.IO.Stream imageStream = imageFile.Open(FileMode.Open,FileAccess.Read);
-				image = System.Drawing.Image.FromStream(imageStream);
-				// The image is decoded from the stream before the stream is closed.
+				// An image read from a stream needs that stream for its lifetime, so a copy that
+				// does not is kept before the stream is closed.
+				image = new Bitmap(System.Drawing.Image.FromStream(imageStream));
 				agraphCanvasControl.AgraphBackgroundImage = image;
 				imageStream.Close();
 			}
@@ -1024,6 +1022,7 @@ namespace Agraph
 			this.showLineNumberToolStripMenuItem.Name = "showLineNumberToolStripMenuItem";
 			this.showLineNumberToolStripMenuItem.Size = new System.Drawing.Size(208, 22);
 			this.showLineNumberToolStripMenuItem.Text = "Show line number";
+			this.showLineNumberToolStripMenuItem.Click += new System.EventHandler(this.MainToolBarShowLineNr_Click);
 			// 
 			// showRootMarkerToolStripMenuItem
 			// 

@@ -710,6 +710,24 @@ namespace Agraph
             useGreyScaleToolStripMenuItem.Checked = agraphCanvasControl.useGrayScale;
             agraphCanvasControl.CalculateNodeTempratures();
         }
+
+        /// <summary>
+        /// Colours every node with the colour the node context menu uses for the same name.
+        /// </summary>
+        private void MainToolBarSetNodeColorGray_Click(object sender, EventArgs e)
+        {
+            agraphCanvasControl.SetNodeColor(Color.FromArgb(154, 154, 154));
+        }
+
+        private void MainToolBarSetNodeColorLightGray_Click(object sender, EventArgs e)
+        {
+            agraphCanvasControl.SetNodeColor(Color.LightGray);
+        }
+
+        private void MainToolBarSetNodeColorWhite_Click(object sender, EventArgs e)
+        {
+            agraphCanvasControl.SetNodeColor(Color.White);
+        }
         #endregion
 
         #region TOOLSTRIPEVENTS
@@ -1162,18 +1180,21 @@ namespace Agraph
             this.grayToolStripMenuItem.Name = "grayToolStripMenuItem";
             this.grayToolStripMenuItem.Size = new System.Drawing.Size(133, 22);
             this.grayToolStripMenuItem.Text = "Gray";
+            this.grayToolStripMenuItem.Click += new System.EventHandler(this.MainToolBarSetNodeColorGray_Click);
             // 
             // lightGrayToolStripMenuItem
             // 
             this.lightGrayToolStripMenuItem.Name = "lightGrayToolStripMenuItem";
             this.lightGrayToolStripMenuItem.Size = new System.Drawing.Size(133, 22);
             this.lightGrayToolStripMenuItem.Text = "Light gray";
+            this.lightGrayToolStripMenuItem.Click += new System.EventHandler(this.MainToolBarSetNodeColorLightGray_Click);
             // 
             // whiteToolStripMenuItem
             // 
             this.whiteToolStripMenuItem.Name = "whiteToolStripMenuItem";
             this.whiteToolStripMenuItem.Size = new System.Drawing.Size(133, 22);
             this.whiteToolStripMenuItem.Text = "White";
+            this.whiteToolStripMenuItem.Click += new System.EventHandler(this.MainToolBarSetNodeColorWhite_Click);
             // 
             // MainToolStrip
             // 

@@ -1263,20 +1263,12 @@ namespace Agraph.Canvas
                             currentLine = (AgraphLine)drawable;
                             InvalidateCurrentLine();
 
-                            // An unnamed line is labelled from the matrix index of each segment,
-                            // for example Line 3 - 4 - 5; an index of -1 on the first segment
-                            // means the line has not been numbered yet.
+                            // An unnamed line is labelled by its number.
                             if (currentLine.Name == string.Empty)
                             {
-                                string tmp = "Line " + currentLine.getMatrixIndex(0);
-
-                                for (int i = 1; i < currentLine.getNrOfSegments(); ++i)
-                                    tmp = tmp + " - " + currentLine.getMatrixIndex(i);
-
-                                if (currentLine.getMatrixIndex(0) == -1)
+                                LinePropertyTextBox.Text = lineNumberText(currentLine);
+                                if (LinePropertyTextBox.Text == string.Empty)
                                     LinePropertyTextBox.Text = "Generic line name";
-                                else
-                                    LinePropertyTextBox.Text = tmp;
                             }
                             else
                                 LinePropertyTextBox.Text = currentLine.Name;
@@ -1289,6 +1281,21 @@ namespace Agraph.Canvas
                 }
 
             }
+        }
+
+        /// <summary>
+        /// The number of a line from the matrix index of each segment, for example Line 3 - 4 - 5;
+        /// an index of -1 on the first segment means the line has not been numbered yet, and the
+        /// text is empty.
+        /// </summary>
+        private string lineNumberText(AgraphLine line)
+        {
+            if (line.getMatrixIndex(0) == -1)
+                return string.Empty;
+            string tmp = "Line " + line.getMatrixIndex(0);
+            for (int i = 1; i < line.getNrOfSegments(); ++i)
+                tmp = tmp + " - " + line.getMatrixIndex(i);
+            return tmp;
         }
 
         /// <summary>
@@ -1394,6 +1401,17 @@ namespace Agraph.Canvas
         {
             System.Drawing.Graphics g = e.Graphics;
             canvasItems.drawAll(g);
+
+            if (showNumbers)
+            {
+                Font font = new Font("Verdana", 8);
+                foreach (AgraphLine l in lines)
+                {
+                    PointF first = l.getFirstPoint();
+                    PointF second = l.getSecondPoint();
+                    g.DrawString(lineNumberText(l), font, Brushes.Black, (first.X + second.X) / 2 + 4, (first.Y + second.Y) / 2 + 4);
+                }
+            }
 
             if (currentLine != null)
             {

@@ -84,10 +84,11 @@ namespace Agraph.Tools
             return version;
         }
 
-        //returns true if no read ran out of data and the stream holds data
+        //returns true if no read ran out of data; it is asked after every value has been read,
+        //and a stream that holds no data runs out on its first read
         public bool readSucessfull()
         {
-            if (readCorrupt || IsEmpty())
+            if (readCorrupt)
                 return false;
             return true;
         }
@@ -534,9 +535,16 @@ namespace Agraph.Tools
                     }
                 }
             }
-            //Add default-metadata
-            addInt(1);
-            addInt(1);
+            //Add default-metadata: a canvas that reaches the farthest imported point
+            float width = 1;
+            float height = 1;
+            foreach (AgraphLine line in lines)
+            {
+                width = Math.Max(width, Math.Max(line.getOriginalFirstPoint().X, line.getOriginalSecondPoint().X));
+                height = Math.Max(height, Math.Max(line.getOriginalFirstPoint().Y, line.getOriginalSecondPoint().Y));
+            }
+            addInt((int) Math.Ceiling(width));
+            addInt((int) Math.Ceiling(height));
             addInt(count); //number of lines
             addInt(0);
             addInt(0);
