@@ -301,8 +301,7 @@ namespace Agraph.Tests
         [Fact]
         public void OpeningANodeFileSwitchesToNodeMode()
         {
-            string file = Path.Combine(Ui.TempDir(), "graph.agx");
-            File.WriteAllText(file, "<AGraph><header version=\"0,3\"/><node index=\"0\" posX=\"50\" posY=\"50\" text=\"LcNoName\" code=\"0\" red=\"1\" green=\"2\" blue=\"3\" active=\"True\" nodeIsRoot=\"False\"/></AGraph>");
+            string file = Ui.NodeFile(Ui.TempDir());
 
             Ui.Answer(() => Ui.Item(form, "openToolStripMenuItem"), Ui.File(file));
 

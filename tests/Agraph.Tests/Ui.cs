@@ -4,7 +4,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Drawing;
 using System.Windows.Forms;
+using Agraph.Canvas;
+using Agraph.Tools;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -124,9 +127,38 @@ namespace Agraph.Tests
             return dir;
         }
 
-        public static int Count<T>(IEnumerable items)
+        /// <summary>
+        /// A binary line file with one line from (10,10) to (90,10).
+        /// </summary>
+        public static string LineFile(string dir)
         {
-            return items.OfType<T>().Count();
+            string file = Path.Combine(dir, "streets.agx");
+            using (FileStream stream = System.IO.File.Create(file))
+            {
+                AgraphFileStream agx = new AgraphFileStream(new FileInfo(file), stream);
+                agx.addBool(false);
+                agx.addInt(0);
+                agx.addBool(true);
+                agx.addString(string.Empty);
+                agx.addInt(800);
+                agx.addInt(600);
+                agx.addInt(1);
+                agx.addInt(0);
+                agx.addAgraphLine(new AgraphLine(new PointF(10, 10), new PointF(90, 10), 1, 1));
+                agx.SaveToDisk();
+            }
+            return file;
+        }
+
+        /// <summary>
+        /// An XML node file with one node.
+        /// </summary>
+        public static string NodeFile(string dir)
+        {
+            string file = Path.Combine(dir, "graph.agx");
+            System.IO.File.WriteAllText(file, "<AGraph><header version=\"0,3\"/><node index=\"0\" posX=\"50\" posY=\"50\" text=\"LcNoName\" code=\"0\" "
+                + "red=\"1\" green=\"2\" blue=\"3\" active=\"True\" nodeIsRoot=\"False\"/></AGraph>");
+            return file;
         }
     }
 }
