@@ -13,7 +13,7 @@ namespace Agraph.Tests
     /// <summary>
     /// Line mode as the launcher opens it: LineCanvas with its lineCanvasControl.
     /// </summary>
-    public class LineModeTests : IDisposable
+    public partial class LineModeTests : IDisposable
     {
         protected AgraphEntryPoint entry = new AgraphEntryPoint();
         protected LineCanvas form;

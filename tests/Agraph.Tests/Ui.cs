@@ -128,9 +128,9 @@ namespace Agraph.Tests
         }
 
         /// <summary>
-        /// A binary line file with one line from (10,10) to (90,10).
+        /// A binary line file with one line from (10,10) to (90,10) and the given background.
         /// </summary>
-        public static string LineFile(string dir)
+        public static string LineFile(string dir, string background = "")
         {
             string file = Path.Combine(dir, "streets.agx");
             using (FileStream stream = System.IO.File.Create(file))
@@ -139,7 +139,7 @@ namespace Agraph.Tests
                 agx.addBool(false);
                 agx.addInt(0);
                 agx.addBool(true);
-                agx.addString(string.Empty);
+                agx.addString(background);
                 agx.addInt(800);
                 agx.addInt(600);
                 agx.addInt(1);
