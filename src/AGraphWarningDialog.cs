@@ -15,12 +15,12 @@ namespace Agraph
         }
 
         /// <summary>
-        /// The message area takes the given width and height.
+        /// The message area takes the given width and a little more than the given height.
         /// </summary>
         public AGraphWarningDialog(Control owner, string title, int width, int height) : this(owner)
         {
             this.Text = title;
-            this.ClientSize = new Size(width + 24, height + 58);
+            this.ClientSize = new Size(width + 24, height + 72);
         }
 
         public void SetWarningMessage(string message)

@@ -73,7 +73,7 @@ namespace Agraph
                 str.Close();
                 reader.Close();
 
-                fileName = file.Name;
+                fileName = file.FullName;
                 agraphCanvasControl.FileName = fileName;
                 folderBrowserDialog.SelectedPath =  file.DirectoryName;
                 this.Invalidate(); 

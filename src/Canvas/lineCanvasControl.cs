@@ -1456,14 +1456,14 @@ namespace Agraph.Canvas
         }
 
         /// <summary>
-        /// The dialog is modeless, so maxtrixUpdated is read right after Show; the lock set here
-        /// keeps the canvas from being edited while it is open.
+        /// maxtrixUpdated is read once the dialog has closed; the lock set here keeps the canvas
+        /// from being edited while it is open.
         /// </summary>
         private void LineProperties_Click(object sender, EventArgs e)
         {
             UiLock = true;
             AgraphLinePropertiesDialog d = new AgraphLinePropertiesDialog(currentLine, this);
-            d.Show();
+            d.ShowDialog();
             if (d.maxtrixUpdated())
                 matrixCache = null;
         }

@@ -54,10 +54,10 @@ namespace Agraph.Tools
             fileStream = file;
         }
 
-        //returns the filename without the path
+        //returns the filename with its path, so a drawing saves where it was read from
         public string FileName()
         {
-            return fileInfo.Name;
+            return fileInfo.FullName;
         }
 
         //returns true if no data has been added to this object

@@ -77,6 +77,9 @@ namespace Agraph.Tests
             Assert.True(entry.nodeModeUI.Visible);
             Assert.False(entry.Visible);
             Assert.Equal(1, Ui.Get<AgraphMainControl>(entry.nodeModeUI, "agraphCanvasControl").NodeCount);
+            Ui.Item(entry.nodeModeUI, "clearAllToolStripMenuItem");
+            Ui.Item(entry.nodeModeUI, "saveToolStripMenuItem");
+            Assert.DoesNotContain("<node", System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "graph.agx")));
         }
     }
 }

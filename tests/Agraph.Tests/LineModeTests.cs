@@ -122,19 +122,25 @@ namespace Agraph.Tests
         {
             AgraphLine line = DrawLine(100, 100, 300, 100);
             AgraphLine crossing = DrawLine(200, 50, 200, 150);
+            Ui.Item(form, "controlValueToolStripMenuItem");
+            bool locked = false;
 
-            OnLine(150, 100, "LineProperties_Click");
-            AgraphLinePropertiesDialog dialog = Application.OpenForms.OfType<AgraphLinePropertiesDialog>().Single();
-            Assert.True(canvas.UiLock);
-            Ui.Get<TextBox>(dialog, "NameTextBox").Text = "Main street";
-            Ui.Click(dialog, "barrierTrue_Click");
-            Ui.Click(dialog, "Ok_Click");
+            Ui.Answer(() => OnLine(150, 100, "LineProperties_Click"), f =>
+            {
+                locked = canvas.UiLock;
+                Ui.Get<TextBox>(f, "NameTextBox").Text = "Main street";
+                Ui.Click(f, "barrierTrue_Click");
+                Ui.Click(f, "Ok_Click");
+            });
 
+            Assert.True(locked);
+            Assert.False(canvas.UiLock);
             Assert.Equal("Main street", line.Name);
             Assert.True(line.Splitter);
             Assert.True(line.isDisconnectedFrom(crossing));
             Assert.Equal(2, line.getNrOfSegments());
-            Assert.False(canvas.UiLock);
+            Ui.Answer(() => Ui.Item(form, "doCalculationToolStripMenuItem"));
+            Assert.Equal(new[] { 0, 1 }, new[] { line.getMatrixIndex(0), line.getMatrixIndex(1) });
         }
 
         [Fact]
@@ -235,7 +241,7 @@ namespace Agraph.Tests
             Assert.True(lines[3].Splitter);
             Assert.Equal(2, lines[3].getNrOfSegments());
             Assert.Single(Unions);
-            Assert.Equal("plan", canvas.FileName);
+            Assert.Equal(Path.Combine(Path.GetDirectoryName(file), "plan"), canvas.FileName);
         }
 
         [Fact]

@@ -155,7 +155,7 @@ namespace Agraph.Tests
                 form.LoadFromAgraphStreamer(agx);
             }
 
-            Assert.Equal("streets", canvas.FileName);
+            Assert.Equal(Path.Combine(dir, "streets"), canvas.FileName);
             Assert.NotNull(canvas.AgraphBackgroundImage);
             Assert.Single(Lines);
         }
