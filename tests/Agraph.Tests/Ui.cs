@@ -53,11 +53,6 @@ namespace Agraph.Tests
             throw new MissingFieldException(field);
         }
 
-        public static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, All).SetValue(target, value);
-        }
-
         public static MouseEventArgs Mouse(MouseButtons button, int x, int y)
         {
             return new MouseEventArgs(button, 1, x, y, 0);
