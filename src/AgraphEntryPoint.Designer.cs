@@ -70,7 +70,7 @@ namespace Agraph
             this.MinimizeBox = false;
             this.Name = "AgraphEntryPoint";
             this.Text = "Agraph 1.2";
-            this.Load += new System.EventHandler(this.loadAgraph);
+            this.Shown += new System.EventHandler(this.loadAgraph);
             this.DragDrop += new System.Windows.Forms.DragEventHandler(this.dragDropAgraph);
             this.DragEnter += new System.Windows.Forms.DragEventHandler(this.dragEnter);
             this.ResumeLayout(false);

@@ -582,7 +582,8 @@ namespace Agraph
             {
                 // Grey ramp from temperature t: (1 - 8^-t) / 0.875, so t=0 gives 0 (black) and t=1
                 // gives (1 - 0.125)/0.875 = 1 (white); t=0.5 gives about 0.74, i.e. grey 188.
-                // Values outside 0..1 fall outside 0..255 and Color.FromArgb rejects them.
+                // Values below 0 are drawn as 0 (black), and values above 1 or NaN as 1 (white).
+                temperature = temperature < 0 ? 0 : (temperature <= 1 ? temperature : 1);
                 double greyScaleValue = (1.0 - Math.Pow(8, -temperature)) / 0.875;
                 int color = (int)(255.0 * greyScaleValue);
                 return (Color.FromArgb(color, color, color));

@@ -161,8 +161,9 @@ namespace Agraph
 
 			double version = stream.Version();
 
-			agraphCanvasControl.ShowRoot = stream.getBool();
-			showRootMarkerToolStripMenuItem.Checked = agraphCanvasControl.ShowRoot;
+			// Like the colour mode below, the flag is held and set only after the lines are loaded.
+			bool showRoot = stream.getBool();
+			showRootMarkerToolStripMenuItem.Checked = showRoot;
 
 			// The colour mode is held here and applied only after the lines are loaded (see
 			// below), so the mode acts on the loaded lines and not on the cleared canvas.
@@ -208,6 +209,7 @@ namespace Agraph
 			// Set after LoadFromAgraphStream so the stored colour mode acts on the lines that were
 			// just read.
 			agraphCanvasControl.LineColorMode = mode;
+			agraphCanvasControl.ShowRoot = showRoot;
 
 			// The stream reports failure only after all reads. A failed read empties the canvas,
 			// so a half-read drawing is never left on screen.

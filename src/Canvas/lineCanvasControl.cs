@@ -858,6 +858,8 @@ namespace Agraph.Canvas
             Color newColor;
             if (useGreyScale)
             {
+                // Values below 0 are drawn as 0 (black), and values above 1 or NaN as 1 (white).
+                temperature = temperature < 0 ? 0 : (temperature <= 1 ? temperature : 1);
                 double d = (1 - Math.Pow(8, -temperature)) / 0.875;
                 int i = (int)(255 * d);
                 newColor = Color.FromArgb(i, i, i);
@@ -1342,6 +1344,7 @@ namespace Agraph.Canvas
         {
             foreach (AgraphLine l in lines)
             {
+                l.generateGeomeryData();
                 l.generateLineSegments();
             }
             foreach (AgraphLine l in lines)

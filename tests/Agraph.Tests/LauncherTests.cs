@@ -37,6 +37,12 @@ namespace Agraph.Tests
             return search.ExitCode == 0;
         }
 
+        static void Click(string title, int x, int y)
+        {
+            Process.Start("xdotool", "search --onlyvisible --name \"^" + title + "$\" mousemove --window %1 " + x + " " + y + " click 1").WaitForExit();
+            System.Threading.Thread.Sleep(1000);
+        }
+
         [Fact]
         public void FileOnTheCommandLineOpensInItsWorkspace()
         {
@@ -51,6 +57,10 @@ namespace Agraph.Tests
                     while (!Shows(run[1]) && DateTime.Now < end)
                         System.Threading.Thread.Sleep(250);
                     Assert.True(Shows(run[1]));
+                    Assert.False(Shows("Agraph 1.2"));
+                    // File > Save: a menu click must not bring the launcher back.
+                    Click(run[1], 20, 10);
+                    Click(run[1], 66, 84);
                     Assert.False(Shows("Agraph 1.2"));
                 }
                 finally

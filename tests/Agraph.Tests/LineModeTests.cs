@@ -227,6 +227,7 @@ namespace Agraph.Tests
             wall.Splitter = true;
             canvas.regenerateInvalidated();
             OnLine(250, 200, "MakeRoot_Click");
+            Ui.Item(form, "showRootMarkerToolStripMenuItem");
             Ui.Answer(() => Ui.Item(form, "saveAsToolStripMenuItem"), Ui.File(file));
 
             Ui.Item(form, "clearAllToolStripMenuItem");
@@ -238,6 +239,7 @@ namespace Agraph.Tests
             Assert.True(lines[0].sameUnionAs(lines[1]));
             Assert.True(lines[1].isDisconnectedFrom(lines[2]));
             Assert.True(lines[2].IsRoot);
+            Assert.True(lines[2].DrawRoot);
             Assert.True(lines[3].Splitter);
             Assert.Equal(2, lines[3].getNrOfSegments());
             Assert.Single(Unions);
@@ -402,6 +404,7 @@ namespace Agraph.Tests
             Ui.Item(form, "byDepthFromRootLineToolStripMenuItem");
             Ui.Item(form, "showRootMarkerToolStripMenuItem");
             Assert.True(a.DrawRoot);
+            Assert.True(Has(Paint(), new Rectangle(250, 86, 12, 12), p => p.R > 128 && p.G < 64));
             Assert.Equal(Color.FromArgb(255, 8, 0).ToArgb(), Paint().GetPixel(120, 100).ToArgb());
             Assert.Equal(Color.FromArgb(82, 0, 128).ToArgb(), Paint().GetPixel(250, 250).ToArgb());
 

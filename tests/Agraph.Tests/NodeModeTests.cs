@@ -323,6 +323,30 @@ namespace Agraph.Tests
         }
 
         [Fact]
+        public void GreyScaleDrawsAnUnreachableNodeBlackAndEqualLinesWhite()
+        {
+            Chain(1, 1, 2, 1, 3, 1);
+            Ui.Item(form, "toolStripButtonNewNode");
+            Press(MouseButtons.Left, 150, 350);
+            Ui.Answer(() =>
+            {
+                Ui.Item(form, "useGreyScaleToolStripMenuItem");
+                Ui.Item(form, "integrationToolStripMenuItem");
+            });
+            Assert.Equal(Color.Black.ToArgb(), Ui.Get<Color>(Nodes[3], "temperatureColor").ToArgb());
+
+            Ui.Item(form, "lineModeToolStripMenuItem");
+            lineCanvasControl lineCanvas = Ui.Get<lineCanvasControl>(entry.lineModeUI, "agraphCanvasControl");
+            Ui.Item(entry.lineModeUI, "toolStripButtonDrawLine");
+            foreach (Point p in new[] { new Point(100, 200), new Point(500, 200), new Point(300, 100), new Point(300, 400) })
+                Ui.Call(lineCanvas, "mouseDown", null, Ui.Mouse(MouseButtons.Left, p.X, p.Y));
+            Ui.Item(entry.lineModeUI, "controlValueToolStripMenuItem");
+            Ui.Item(entry.lineModeUI, "useGreyScaleToolStripMenuItem");
+            Assert.All(Ui.Get<ArrayList>(lineCanvas, "lines").Cast<AgraphLine>(),
+                l => Assert.Equal(Color.White.ToArgb(), Ui.Get<Color>(l.getSegment(0), "temperatureColor").ToArgb()));
+        }
+
+        [Fact]
         public void SetNodeColorColoursEveryNode()
         {
             Chain(1, 1, 2, 1);
