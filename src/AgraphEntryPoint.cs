@@ -54,8 +54,14 @@ namespace Agraph
             // unreadable file throws to the caller.
             FileStream filestream = new FileStream(filename, FileMode.Open, FileAccess.Read);
             AgraphFileStream agraphstream = new AgraphFileStream(fileinfo, filestream);
-            agraphstream.LoadFromDisk();
-            filestream.Close();
+            try
+            {
+                agraphstream.LoadFromDisk();
+            }
+            finally
+            {
+                filestream.Close();
+            }
    
             nodeModeUI.Hide();
             lineModeUI.Show();
@@ -121,10 +127,16 @@ namespace Agraph
                     FileInfo fileinfo = new FileInfo(arguments[1]);
                     FileStream filestream = new FileStream(arguments[1], FileMode.Open, FileAccess.Read);
                     AgraphFileStream agraphstream = new AgraphFileStream(fileinfo, filestream);
-                    agraphstream.LoadFromDisk();
-                    // The stream is closed before the workspace is shown, so only the parsed
-                    // result in agraphstream reaches the workspace.
-                    filestream.Close();
+                    // The stream is closed before the workspace is shown, also when reading
+                    // fails, so only the parsed result in agraphstream reaches the workspace.
+                    try
+                    {
+                        agraphstream.LoadFromDisk();
+                    }
+                    finally
+                    {
+                        filestream.Close();
+                    }
 
                     // A file the line workspace supports opens there. Any other file falls back to
                     // the node workspace, which reads it again from its FileInfo.

@@ -71,16 +71,13 @@ namespace Agraph
 
         /// <summary>
         /// Keeps only the file name with its extension removed, shown on the canvas by
-        /// DrawFileName; Replace removes every occurrence of the extension text in the name, not
-        /// only the last.
+        /// DrawFileName; a name with no extension is kept whole.
         /// </summary>
         public string FileName
         {
             set
             {
-                FileInfo information = new FileInfo(value);
-                string name = information.Name;
-                fileName = name.Replace(information.Extension, string.Empty);
+                fileName = Path.GetFileNameWithoutExtension(value);
             }
         }
 
@@ -478,6 +475,7 @@ namespace Agraph
                     }
                 }
                 warningMessage.ShowDialog(this);
+                warningMessage.Dispose();
             }
             return ma;
         }
@@ -531,13 +529,14 @@ namespace Agraph
                 }
             }
 
-            // Mode 4 needs a root; rootNode stays -1 when no node has isRoot set, and then no node
-            // colours are changed at all.
-            if (this.nodeColorMode == 4 && rootNode < 0)
+            // Mode 4 needs an active root; rootNode stays -1 when no node has isRoot set, and then
+            // no node colours are changed at all.
+            if (this.nodeColorMode == 4 && (rootNode < 0 || !nodeIsActive))
             {
                 AGraphWarningDialog warningMessage = new AGraphWarningDialog(this);
                 warningMessage.SetWarningMessage("Calculating distance from root, but root is inactive");
                 warningMessage.ShowDialog(this);
+                warningMessage.Dispose();
             }
             else
             {
@@ -651,6 +650,8 @@ namespace Agraph
             Color color = Color.FromArgb(50, 50, 50);
             Brush brush = new SolidBrush(color);
             g.DrawString(fileName, font, brush, new PointF(12, Height - 26));
+            font.Dispose();
+            brush.Dispose();
         }
 
         protected void DrawItems(Graphics g)
@@ -705,6 +706,7 @@ namespace Agraph
                 g.DrawLine(pen, 0, j, bounds.Width, j);
             for (int i = gridSize; i < bounds.Width; i += gridSize)
                 g.DrawLine(pen, i, 0, i, bounds.Height);
+            pen.Dispose();
         }
 
         /// <summary>
@@ -793,6 +795,7 @@ namespace Agraph
             DrawNodes(g);
             if (fileName != string.Empty)
                 DrawFileName(g);
+            g.Dispose();
             return bmp;
         }
 
@@ -1054,6 +1057,7 @@ namespace Agraph
                 SetselectedItemName(rename.textDialogResult());
                 Invalidate();
             }
+            rename.Dispose();
         }
 
         private void SetNodeNumber_Click(object sender, EventArgs e)
@@ -1069,6 +1073,7 @@ namespace Agraph
                 this.SetselectedNodeIndex(enterNumber.numberDialogResult());
                 Invalidate();
             }
+            enterNumber.Dispose();
         }
 
         private void SetNodeColorWhite_Click(object sender, EventArgs e)

@@ -307,10 +307,8 @@ namespace Agraph
 
 		private void MainToolbarNew_Click(object sender, System.EventArgs e)
 		{
-			agraphCanvasControl.Clear();
-
-			// "New" empties the canvas before asking for a name. If the dialog is cancelled, the
-			// previous file name stays on the control.
+			// "New" empties the canvas once a name is chosen. If the dialog is cancelled, the
+			// drawing and its file name stay as they were.
 			SaveFileDialog canvasSaveFileDialog = new SaveFileDialog();
 			canvasSaveFileDialog.FileName = null;
 			canvasSaveFileDialog.Filter = "AGraph file|*.agx";
@@ -319,6 +317,7 @@ namespace Agraph
 			DialogResult result = canvasSaveFileDialog.ShowDialog();
 			if (result == DialogResult.OK)
 			{
+				agraphCanvasControl.Clear();
 				agraphCanvasControl.FileName = canvasSaveFileDialog.FileName;
 			}
 		}
@@ -333,11 +332,12 @@ namespace Agraph
 			if (result == DialogResult.OK)
 			{
 				string fName = openAgraphFileDialog.FileName;
+				System.IO.Stream stream = null;
 				try
 				{
 					// The whole file is read into the AgraphFileStream before the stream is
 					// closed, and the check for a supported format is made on that content.
-					System.IO.Stream stream = openAgraphFileDialog.OpenFile();
+					stream = openAgraphFileDialog.OpenFile();
 					AgraphFileStream agx = new AgraphFileStream(new System.IO.FileInfo(openAgraphFileDialog.FileName),stream);
 					agx.LoadFromDisk(); 
 					stream.Close();
@@ -352,6 +352,11 @@ namespace Agraph
 				{
 					MessageBox.Show("An error occurred while attempting to load the file. The error is:" + Environment.NewLine + 
 						ex.ToString() + Environment.NewLine);
+				}
+				finally
+				{
+					if (stream != null)
+						stream.Close();
 				}
 			}
 			else if (result == DialogResult.Cancel)
@@ -391,6 +396,7 @@ namespace Agraph
 				SaveToAgraphStreamer(agx);
 				agx.SaveToDisk();
 				stream.Close();
+				agraphCanvasControl.FileName = saveAgraphFileDialog.FileName;
 				agraphCanvasControl.Invalidate();
 			}
 		}
@@ -452,6 +458,7 @@ namespace Agraph
 
 				fs.Close();
 			}
+			export.Dispose();
 		}
 
 		private void MainToolBarImport_Click(object sender, System.EventArgs e)
@@ -462,9 +469,10 @@ namespace Agraph
 			if (result == DialogResult.OK)
 			{
 				string fName = openAgraphFileDialog.FileName;
+				System.IO.Stream stream = null;
 				try
 				{
-					System.IO.Stream stream = openAgraphFileDialog.OpenFile();
+					stream = openAgraphFileDialog.OpenFile();
 					AgraphFileStream agx = new AgraphFileStream(new System.IO.FileInfo(openAgraphFileDialog.FileName),stream);
 					// The DXF lines are read in full before the stream closes. They are then
 					// loaded into the canvas without clearing it first.
@@ -482,6 +490,11 @@ namespace Agraph
 				{
 					MessageBox.Show("An error occurred while attempting to load the file. The error is:" + Environment.NewLine + 
 						ex.ToString() + Environment.NewLine);
+				}
+				finally
+				{
+					if (stream != null)
+						stream.Close();
 				}
 			}
 		}
@@ -508,12 +521,13 @@ namespace Agraph
 		/// </summary>
 		private void loadBackgroundImage(string filename)
 		{
+			System.IO.Stream imageStream = null;
 			try
 			{
 				System.Drawing.Image image;
 
 				FileInfo imageFile = new FileInfo(filename);
-				System.IO.Stream imageStream = imageFile.Open(FileMode.Open,FileAccess.Read);
+				imageStream = imageFile.Open(FileMode.Open,FileAccess.Read);
 				// An image read from a stream needs that stream for its lifetime, so a copy that
 				// does not is kept before the stream is closed.
 				image = new Bitmap(System.Drawing.Image.FromStream(imageStream));
@@ -524,6 +538,11 @@ namespace Agraph
 			{
 				MessageBox.Show("An error occurred while attempting to load the file. The error is:" + Environment.NewLine + 
 					ex.ToString() + Environment.NewLine);
+			}
+			finally
+			{
+				if (imageStream != null)
+					imageStream.Close();
 			}
 		}
 

@@ -69,9 +69,15 @@ namespace Agraph
             {
                 Stream str = file.OpenRead(); 
                 XmlTextReader reader = new XmlTextReader(str);
-                LoadFromXml(reader);
-                str.Close();
-                reader.Close();
+                try
+                {
+                    LoadFromXml(reader);
+                }
+                finally
+                {
+                    str.Close();
+                    reader.Close();
+                }
 
                 fileName = file.FullName;
                 agraphCanvasControl.FileName = fileName;
@@ -283,12 +289,11 @@ namespace Agraph
         #endregion
         #region MAINMENUEVENTS
         /// <summary>
-        /// Clears the canvas before the name is chosen, so cancelling the dialog still leaves an
-        /// empty canvas under the old file name.
+        /// Clears the canvas once the name is chosen, so cancelling the dialog leaves the graph
+        /// and its file name as they were.
         /// </summary>
         private void MainToolbarNew_Click(object sender, EventArgs e)
         {
-            agraphCanvasControl.Clear();
             SaveFileDialog saveFileDialog = new SaveFileDialog();
             saveFileDialog.InitialDirectory = folderBrowserDialog.SelectedPath;
             saveFileDialog.FileName = null;
@@ -297,6 +302,7 @@ namespace Agraph
             DialogResult dia = saveFileDialog.ShowDialog();
             if (dia == DialogResult.OK)
             {
+                agraphCanvasControl.Clear();
                 fileName = saveFileDialog.FileName;
                 agraphCanvasControl.FileName = fileName;
                 agraphCanvasControl.Invalidate();
@@ -324,9 +330,10 @@ namespace Agraph
             if (dia == DialogResult.OK)
             {
                 string filepath = openAgraphFileDialog.FileName;
+                Stream str = null;
                 try
                 {
-                    Stream str = openAgraphFileDialog.OpenFile();
+                    str = openAgraphFileDialog.OpenFile();
                     AgraphFileStream ags = new AgraphFileStream(new FileInfo(filepath), str);
                     // LoadFromDisk reads the first stream to the end. That is why a fresh stream
                     // is opened below before the XML reader starts.
@@ -349,6 +356,11 @@ namespace Agraph
                 {
                     MessageBox.Show("An error occurred while attempting to load the file. The error is:" + Environment.NewLine + ec.ToString() + Environment.NewLine);
                     fileOpened = false;
+                }
+                finally
+                {
+                    if (str != null)
+                        str.Close();
                 }
             }
         }
@@ -403,7 +415,7 @@ namespace Agraph
                 string name2 = fi.Name;
                 // The default export name is the graph's file name without its extension. For
                 // example, "plan.agx" becomes "plan".
-                saveFileDialogPng.FileName = name2.Replace(fi.Extension, string.Empty);
+                saveFileDialogPng.FileName = Path.GetFileNameWithoutExtension(name2);
             }
             saveFileDialogPng.Filter = "JPEG Image|*.jpg|Bitmap Image|*.bmp|Gif Image|*.gif|Tiff Image|*.tiff"; ;
             saveFileDialogPng.Title = "Save an Image File";
@@ -430,6 +442,7 @@ namespace Agraph
                 }
                 str.Close();
             }
+            bitmapOut.Dispose();
         }
 
         /// <summary>
@@ -443,14 +456,15 @@ namespace Agraph
             if (dia == DialogResult.OK)
             {
                 string filepath = openAgraphFileDialog.FileName;
+                Stream str = null;
                 try
                 {
-                    Stream str = openAgraphFileDialog.OpenFile();
+                    str = openAgraphFileDialog.OpenFile();
                     Image imageIn = System.Drawing.Image.FromStream(str);
                     agraphCanvasControl.BackgroundImage = new Bitmap(agraphCanvasControl.Width, agraphCanvasControl.Height);
                     Graphics gr = Graphics.FromImage(agraphCanvasControl.BackgroundImage);
                     RectangleF backgroundRec = new RectangleF(0, 0, agraphCanvasControl.BackgroundImage.Width, agraphCanvasControl.BackgroundImage.Height);
-                    gr.FillRectangle(new SolidBrush(Color.White), backgroundRec);
+                    gr.FillRectangle(Brushes.White, backgroundRec);
                     RectangleF orgRect = new RectangleF(0, 0, imageIn.Width, imageIn.Height);
                     int minWidth = Math.Min(agraphCanvasControl.BackgroundImage.Width, imageIn.Width);
                     int minHeight = Math.Min(agraphCanvasControl.BackgroundImage.Height, imageIn.Height);
@@ -469,13 +483,19 @@ namespace Agraph
                         backgroundRec = new RectangleF(0, 0, (float)(agraphCanvasControl.BackgroundImage.Width * (imageX / backX)), agraphCanvasControl.BackgroundImage.Height);
                     }
                     gr.DrawImage(imageIn, backgroundRec, orgRect, GraphicsUnit.Pixel);
-                    str.Close();
+                    gr.Dispose();
+                    imageIn.Dispose();
                     fileOpened = true;
                 }
                 catch (Exception ec)
                 {
                     MessageBox.Show("An error occurred while attempting to load the file. The error is:" + Environment.NewLine + ec.ToString() + Environment.NewLine);
                     fileOpened = false;
+                }
+                finally
+                {
+                    if (str != null)
+                        str.Close();
                 }
                 this.Invalidate(); 
             }
@@ -557,7 +577,7 @@ namespace Agraph
                 if (dir != string.Empty)
                     outFilePathC = dir + "\\" + filen + "_connections.html";
                 else
-                    outFilePathC = Application.CommonAppDataPath + "\\" + filen + "_matrix.html";
+                    outFilePathC = Application.CommonAppDataPath + "\\" + filen + "_connections.html";
                 using (StreamWriter sw = new StreamWriter(outFilePathC))
                 {
                     sw.Write("<html><body>");
@@ -594,7 +614,7 @@ namespace Agraph
                 if (dir != string.Empty)
                     outFilePath = dir + "\\" + filen + "_summary.html";
                 else
-                    outFilePath = Application.CommonAppDataPath + "\\" + filen + "_overview.html";
+                    outFilePath = Application.CommonAppDataPath + "\\" + filen + "_summary.html";
                 using (StreamWriter sw = new StreamWriter(outFilePath))
                 {
                     sw.Write("<html><body>");
@@ -609,11 +629,12 @@ namespace Agraph
 
         /// <summary>
         /// Rotates the stored background bitmap 90 degrees in place, so repeated clicks keep
-        /// turning it.
+        /// turning it. With no background it does nothing.
         /// </summary>
         private void MainToolBarRotateBackground_Click(object sender, EventArgs e)
         {
-            agraphCanvasControl.BackgroundImage.RotateFlip(RotateFlipType.Rotate90FlipNone);
+            if (agraphCanvasControl.BackgroundImage != null)
+                agraphCanvasControl.BackgroundImage.RotateFlip(RotateFlipType.Rotate90FlipNone);
             agraphCanvasControl.Invalidate();
             this.Invalidate();
         }
@@ -857,7 +878,6 @@ namespace Agraph
             this.mainMenuStrip.Size = new System.Drawing.Size(592, 24);
             this.mainMenuStrip.TabIndex = 0;
             this.mainMenuStrip.Text = "mainMenuStrip";
-            this.mainMenuStrip.SizeChanged += new System.EventHandler(this.ResizeMainWindow);
             // 
             // fileToolStripMenuItem
             // 
@@ -1255,6 +1275,7 @@ namespace Agraph
             this.MainMenuStrip = this.mainMenuStrip;
             this.Name = "NodeCanvas";
             this.Text = "Agraph - Node mode";
+            this.SizeChanged += new System.EventHandler(this.ResizeMainWindow);
             this.mainMenuStrip.ResumeLayout(false);
             this.mainMenuStrip.PerformLayout();
             this.MainToolStrip.ResumeLayout(false);

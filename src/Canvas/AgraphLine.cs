@@ -431,6 +431,8 @@ namespace Agraph.Canvas
       if(selected)
       {
         pen = selectedPen;
+        foreach(AgraphLineSegment segment in lineSegments)
+          segment.draw(g,pen);
       }
       else
       {

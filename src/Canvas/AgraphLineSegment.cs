@@ -33,7 +33,7 @@ namespace Agraph.Canvas
 
         public AgraphLineSegment(PointF start, PointF stop,double startK, double stopK)
         {
-            nrOfCreatedSegments++;
+            System.Threading.Interlocked.Increment(ref nrOfCreatedSegments);
             temperaturePen = new Pen(temperatureColor, 1.0f);
             startPoint = start;
             stopPoint = stop;
@@ -43,7 +43,7 @@ namespace Agraph.Canvas
 
         ~AgraphLineSegment()
         {
-            nrOfCreatedSegments--;
+            System.Threading.Interlocked.Decrement(ref nrOfCreatedSegments);
         }
 
         public void zoom(float zoomrate)
@@ -73,6 +73,7 @@ namespace Agraph.Canvas
         public void SetTemperatureColor(Color temperature)
         {
             temperatureColor = temperature;
+            temperaturePen.Dispose();
             temperaturePen = new Pen(temperatureColor, 1.0f);
         }
 

@@ -35,7 +35,7 @@ namespace Agraph.Canvas
         /// <param name="c2">References  line</param>
         public AgraphLink(AgraphLine c1, AgraphLine c2)
         {
-            nrOfCreatedLinks++;
+            System.Threading.Interlocked.Increment(ref nrOfCreatedLinks);
             firstLine = c1;
             secondLine = c2;
             if (firstLine.Splitter) firstLineIsSplitter = true;
@@ -61,6 +61,7 @@ namespace Agraph.Canvas
         /// <param name="id2">Second id of line</param>
         public AgraphLink(uint id1, uint id2)
         {
+            System.Threading.Interlocked.Increment(ref nrOfCreatedLinks);
             this.firstId   = id1;
             this.secondId  = id2;
             unAttached = true;
@@ -103,7 +104,7 @@ namespace Agraph.Canvas
             }
         }
         
-        ~AgraphLink() { nrOfCreatedLinks--; }
+        ~AgraphLink() { System.Threading.Interlocked.Decrement(ref nrOfCreatedLinks); }
         public static int population() { return nrOfCreatedLinks; }
 
 
@@ -115,6 +116,7 @@ namespace Agraph.Canvas
         /// <param name="con">if connection was present in xml file</param>
         public AgraphLink(uint id1, uint id2, bool con)
         {
+            System.Threading.Interlocked.Increment(ref nrOfCreatedLinks);
             firstId = id1;
             secondId = id2;
             connected = con;
@@ -126,7 +128,7 @@ namespace Agraph.Canvas
         /// </summary>
         public string getLinkIndexesString()
         {
-            if (firstSegment != null)
+            if (firstSegment != null && secondSegement != null)
                 return firstSegment.getIndex().ToString() + " " + secondSegement.getIndex().ToString();
             return "Disconnected";
         }

@@ -44,8 +44,8 @@ namespace Agraph.Canvas
 
         public Node(Point cp, int diam)
         {
-            CenterPoint = cp;
             diameter = diam;
+            CenterPoint = cp;
             createHull();
 
             unconnectedPen = new Pen(unconnectedColor, 1.0f);
@@ -53,8 +53,8 @@ namespace Agraph.Canvas
 
         public Node(Point cp, int diam, int index)
         {
-            CenterPoint = cp;
             diameter = diam;
+            CenterPoint = cp;
             this.index = index;
             createHull();
 
@@ -249,7 +249,16 @@ namespace Agraph.Canvas
                 Color rootTextColor = Color.FromArgb(245, 50, 50);
                 Brush rootBrush = new SolidBrush(rootTextColor);
                 g.DrawString("r", smallFont, rootBrush, new PointF(centerPoint.X + diameter*7/8, centerPoint.Y - diameter/6));
+                smallFont.Dispose();
+                rootBrush.Dispose();
             }
+            unconnectedBrush.Dispose();
+            fillBrush.Dispose();
+            pen.Dispose();
+            selectedPen.Dispose();
+            cancelNode.Dispose();
+            drawFont.Dispose();
+            textBrush.Dispose();
         }
 
         public override bool Hit(Point point)

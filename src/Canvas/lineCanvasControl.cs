@@ -781,27 +781,34 @@ namespace Agraph.Canvas
 
             if (lineColorMode == 4)
             {
-                //find root
+                //find root: the analyzer's nodes are segments, so the root is its first segment
                 for (int i = 0; i < lines.Count; i++)
                 {
                     if (((AgraphLine)lines[i]).IsRoot)
                     {
-                        rootId = i;
+                        rootId = ((AgraphLine)lines[i]).getMatrixIndex(0);
                         rootActive = true;
                         break;
                     }
                 }
 
-                // maxD is the largest root distance that is still below lines.Count and starts at
-                // 1, so it is never zero and distances of lines.Count or more are left out of the
-                // scale. Example: distances 0, 1 and 3 give maxD = 3, and a segment at distance 1
-                // gets temperature 1 - 1/3, about 0.67.
-                for (int i = 0; i < lines.Count; i++)
+                // The analyzer has one node for each segment index; an unreached pair keeps that
+                // node count as its distance.
+                int nodes = 0;
+                foreach (AgraphLine l in lines)
+                    for (int i = 0; i < l.getNrOfSegments(); i++)
+                        nodes = Math.Max(nodes, l.getMatrixIndex(i) + 1);
+
+                // maxD is the largest root distance that is still below the node count and starts
+                // at 1, so it is never zero and unreached segments are left out of the scale.
+                // Example: distances 0, 1 and 3 give maxD = 3, and a segment at distance 1 gets
+                // temperature 1 - 1/3, about 0.67.
+                for (int i = 0; i < nodes; i++)
                 {
                     double tl = 0;
                     if (rootId != -1)
                         tl = matrixCache.GetDistance(rootId, i);
-                    if (tl > maxD && tl < lines.Count)
+                    if (tl > maxD && tl < nodes)
                         maxD = tl;
                 }
             }
@@ -1414,6 +1421,7 @@ namespace Agraph.Canvas
                     PointF second = l.getSecondPoint();
                     g.DrawString(lineNumberText(l), font, Brushes.Black, (first.X + second.X) / 2 + 4, (first.Y + second.Y) / 2 + 4);
                 }
+                font.Dispose();
             }
 
             if (currentLine != null)
@@ -1424,11 +1432,13 @@ namespace Agraph.Canvas
                 g.DrawEllipse(aPen, currentLine.getFirstPoint().X - 5, currentLine.getFirstPoint().Y - 5, 10, 10);
                 g.DrawEllipse(aPen, currentLine.getSecondPoint().X - 5, currentLine.getSecondPoint().Y - 5, 10, 10);
                 currentLine.Draw(g);
+                aPen.Dispose();
             }
             if (draggingZoomWindow)
             {
                 Pen p = new Pen(Color.Black, 1);
                 g.DrawRectangle(p, getZoomrectangle());
+                p.Dispose();
             }
         }
 
@@ -1454,6 +1464,7 @@ namespace Agraph.Canvas
 
             canvasItems.DrawBackground(g);
             drawFixedLines(g);
+            g.Dispose();
 
             return tmpBm;
         }
@@ -1531,7 +1542,7 @@ namespace Agraph.Canvas
             currentLine.disConnectAll();
             matrixCache = null;
             regenerateInvalidated();
-            InvalidateCurrentIntersection();
+            this.Invalidate();
         }
 
         private void connectAll_Click(object sender, EventArgs e)
@@ -1539,7 +1550,7 @@ namespace Agraph.Canvas
             currentLine.connectAll();
             matrixCache = null;
             regenerateInvalidated();
-            InvalidateCurrentIntersection();
+            this.Invalidate();
         }
 
         /// <summary>

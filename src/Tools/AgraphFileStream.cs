@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using Agraph.Canvas;
 
@@ -451,18 +452,17 @@ namespace Agraph.Tools
                 streamWriter.WriteLine("0");
                 double d = line.getOriginalFirstPoint().X;
                 streamWriter.WriteLine("10");
-                // ToString uses the current culture, so the decimal mark follows the machine
-                // settings.
-                streamWriter.WriteLine(d.ToString());
+                // DXF always takes a decimal point, whatever the machine's culture.
+                streamWriter.WriteLine(d.ToString(CultureInfo.InvariantCulture));
                 d = line.getOriginalFirstPoint().Y;
                 streamWriter.WriteLine("20");
-                streamWriter.WriteLine(d.ToString());
+                streamWriter.WriteLine(d.ToString(CultureInfo.InvariantCulture));
                 d = line.getOriginalSecondPoint().X;
                 streamWriter.WriteLine("11");
-                streamWriter.WriteLine(d.ToString());
+                streamWriter.WriteLine(d.ToString(CultureInfo.InvariantCulture));
                 d = line.getOriginalSecondPoint().Y;
                 streamWriter.WriteLine("21");
-                streamWriter.WriteLine(d.ToString());
+                streamWriter.WriteLine(d.ToString(CultureInfo.InvariantCulture));
             }
             streamWriter.WriteLine("0");
             streamWriter.WriteLine("ENDSEC");
@@ -496,29 +496,30 @@ namespace Agraph.Tools
                     float x1 = 0;
                     bool gotY1 = false;
                     float y1 = 0;
-                    // Each pass reads a code line then its value line; the 100-pass cap stops
-                    // runaway scanning in a LINE that never reaches "  0".
-                    for (; ((last = sRead.ReadLine()) != "  0" && last != null && loops < 100);)
+                    // Each pass reads a code line then its value line; codes are compared without
+                    // their padding, and the 100-pass cap stops runaway scanning in a LINE that
+                    // never reaches code 0. Values always carry a decimal point.
+                    for (; ((last = sRead.ReadLine()) != null && (last = last.Trim()) != "0" && loops < 100);)
                     {
                         data = sRead.ReadLine();
-                        if (last == " 10")
+                        if (last == "10")
                         {
-                            x0 = (float) Convert.ToDouble(convertRegional(data));
+                            x0 = (float) Convert.ToDouble(data, CultureInfo.InvariantCulture);
                             gotX0 = true;
                         }
-                        if (last == " 20")
+                        if (last == "20")
                         {
-                            y0 = (float) Convert.ToDouble(convertRegional(data));
+                            y0 = (float) Convert.ToDouble(data, CultureInfo.InvariantCulture);
                             gotY0 = true;
                         }
-                        if (last == " 11")
+                        if (last == "11")
                         {
-                            x1 = (float) Convert.ToDouble(convertRegional(data));
+                            x1 = (float) Convert.ToDouble(data, CultureInfo.InvariantCulture);
                             gotX1 = true;
                         }
-                        if (last == " 21")
+                        if (last == "21")
                         {
-                            y1 = (float) Convert.ToDouble(convertRegional(data));
+                            y1 = (float) Convert.ToDouble(data, CultureInfo.InvariantCulture);
                             gotY1 = true;
                             // A line is only added once its 21 code arrives, and only if all four
                             // coordinates were seen, so 21 has to follow the other three.

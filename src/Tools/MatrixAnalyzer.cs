@@ -30,7 +30,7 @@ namespace Agraph.Tools
 		
 		/// <summary>
 		/// Min starts at a large value and Max at 0, so that the first active node replaces both.
-		/// Only PopulateArrays resets them, so they carry over between calls to AnalyzeData.
+		/// PopulateArrays and each call to AnalyzeData reset them.
 		/// </summary>
 		private double TDnMin=1000000, MDnMin=1000000 , 
   RAMin=1000000, iMin=1000000,  CVMin=1000000, CVeMin=1000000;
@@ -112,11 +112,12 @@ namespace Agraph.Tools
 			// Filling all of them equals activeNodes squared. For example, 4 active nodes give 16
 			// cells.
 			int nodes = connections.GetUpperBound(0)+1,i,j,k, matrixSum, activeNodes = 0,
-				notConnectedPairs,tmp;
-			// A locality distance above 1 limits the nodes taken into account to the first maxDist
-			// of them, rounded.
+				notConnectedPairs,tmp,maxK;
+			// A locality distance above 1 limits the paths followed to maxDist steps, rounded;
+			// every node is still taken into account.
+			maxK = nodes;
 			if(maxDist>1 && nodes > (int)(maxDist+0.5))
-				nodes = (int)(maxDist+0.5);
+				maxK = (int)(maxDist+0.5)+1;
 			for(i=0;i<nodes;i++)
 				if(Convert.ToBoolean(isNodeActive.GetValue(i)))
 					activeNodes ++;
@@ -148,8 +149,8 @@ namespace Agraph.Tools
 				}
 			}
 			// The loop stops early once every active cell is filled. Otherwise k runs up to
-			// nodes-1, the longest possible shortest path.
-			for(k=2;k<nodes && matrixSum < notConnectedPairs;)
+			// maxK-1: nodes-1, the longest possible shortest path, or the locality distance.
+			for(k=2;k<maxK && matrixSum < notConnectedPairs;)
 			{
 				for(i=0;i<nodes;i++)
 				{
@@ -345,6 +346,9 @@ namespace Agraph.Tools
 		{
 			// Control values come from connections only, and depth values from distances only, so
 			// the distance matrix must already be built.
+			TDnMin=1000000;MDnMin=1000000;RAMin=1000000; iMin=1000000; 
+			CVMin=1000000; CVeMin=1000000;
+			TDnMax=0; MDnMax=0; RAMax=0; iMax=0; CVMax=0; CVeMax=0;
 			CalculateConnectionStatistics();
 			CalculateDistanceStatistics();
 			double tmpTDnMean=0, tmpMDnMean=0 , tmpRAMean=0, tmpiMean=0, 
@@ -412,9 +416,10 @@ namespace Agraph.Tools
 			CVMean = tmpCVMean/activeNodes;
 			CVeMean = tmpCVeMean/activeNodes;
 			// H is the entropy of the three shares a/t, b/t and c/t (max, mean and min RA). If all
-			// three are equal, H = ln3, which gives H* = 1. A zero RAMin makes its Log term NaN.
+			// three are equal, H = ln3, which gives H* = 1. A zero share adds nothing, as
+			// 0*ln(0) is taken to be 0.
 			aRAConst = RAMax+RAMean+RAMin;
-			H = -1*(((RAMax/aRAConst)*Math.Log(RAMax/aRAConst))+((RAMean/aRAConst)*Math.Log(RAMean/aRAConst))+((RAMin/aRAConst)*Math.Log(RAMin/aRAConst)));
+			H = -1*((RAMax>0 ? (RAMax/aRAConst)*Math.Log(RAMax/aRAConst) : 0)+(RAMean>0 ? (RAMean/aRAConst)*Math.Log(RAMean/aRAConst) : 0)+(RAMin>0 ? (RAMin/aRAConst)*Math.Log(RAMin/aRAConst) : 0));
 			// This rescales H so that ln2 maps to 0 and ln3 maps to 1.
 			Hstar = (H-Math.Log(2))/(Math.Log(3)-Math.Log(2));
 		}
@@ -501,11 +506,11 @@ namespace Agraph.Tools
 		/// <summary>
 		/// Cuts or pads the text after a comma decimal separator; it does not round. For example,
 		/// 3,14159 with 2 decimals gives "3,14", and 2,5 gives "2,50". A string with no comma gets
-		/// ",00" appended.
+		/// ",00" appended. The number is written with a decimal comma in every culture.
 		/// </summary>
 		public string doubleToString(double number, int decimals)
 		{
-			string tmp = Convert.ToString(number);
+			string tmp = Convert.ToString(number, new System.Globalization.NumberFormatInfo { NumberDecimalSeparator = "," });
 			int index = tmp.IndexOfAny((",").ToCharArray(),0,tmp.Length);
 			if(index != -1 && tmp.Length > index+1+decimals)  // need to trim
 				tmp = tmp.Substring(0,index+1+decimals);
@@ -513,7 +518,7 @@ namespace Agraph.Tools
 				tmp += ",00";
 			else if(tmp.Length < index+1+decimals)  // needs trailing zeroes
 			{
-				for(int i=0; i < (index+1+decimals)-tmp.Length;i++)
+				for(int i=tmp.Length; i < index+1+decimals;i++)
 					tmp+="0";
 			}
 			return tmp;

@@ -229,6 +229,7 @@ namespace Agraph.Tests
             OnLine(250, 200, "MakeRoot_Click");
             Ui.Item(form, "showRootMarkerToolStripMenuItem");
             Ui.Answer(() => Ui.Item(form, "saveAsToolStripMenuItem"), Ui.File(file));
+            Assert.Equal(Path.Combine(Path.GetDirectoryName(file), "plan"), canvas.FileName);
 
             Ui.Item(form, "clearAllToolStripMenuItem");
             Ui.Answer(() => Ui.Item(form, "openToolStripMenuItem"), Ui.File(file));
@@ -259,6 +260,10 @@ namespace Agraph.Tests
             Ui.Item(form, "saveToolStripMenuItem");
 
             Assert.True(File.Exists(Path.Combine(dir, "street.agx")));
+            // A cancelled New leaves the drawing and its name.
+            Ui.Answer(() => Ui.Item(form, "newToolStripMenuItem"));
+            Assert.Single(Lines);
+            Assert.Equal(Path.Combine(dir, "street"), canvas.FileName);
         }
 
         [Fact]
@@ -304,6 +309,19 @@ namespace Agraph.Tests
                 Assert.InRange(line.getSecondPoint().Y, 0, canvas.Height + 1);
             }
             Assert.True(canvas.Width > 400);
+
+            // An exported DXF has a decimal point and unpadded codes, and imports back, also
+            // where the culture's decimal mark is a point.
+            string exported = Path.Combine(Path.GetDirectoryName(file), "out.dxf");
+            Ui.Answer(() => Ui.Item(form, "exportToolStripMenuItem"), Ui.File(exported, 5));
+            Assert.Contains("1000.5", File.ReadAllLines(exported));
+            Ui.Item(form, "clearAllToolStripMenuItem");
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            try { Ui.Answer(() => Ui.Item(form, "importToolStripMenuItem"), Ui.File(exported)); }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+            Assert.Equal(2, Lines.Count);
+            Assert.Equal(new PointF(1000.5f, 800), ((AgraphLine)Lines[0]).getOriginalFirstPoint());
         }
 
         [Fact]

@@ -180,6 +180,11 @@ namespace Agraph.Tests
             XmlDocument xml = new XmlDocument();
             xml.Load(Path.Combine(dir, "house.agx"));
             Assert.Equal("0,3", xml.SelectSingleNode("/AGraph/header/@version").Value);
+            // New, cancelled, then Save keeps the graph in its file.
+            Ui.Answer(() => Ui.Item(form, "newToolStripMenuItem"));
+            Ui.Item(form, "saveToolStripMenuItem");
+            Assert.Equal(3, Nodes.Length);
+            Assert.Contains("<node", File.ReadAllText(Path.Combine(dir, "house.agx")));
 
             Ui.Answer(() => Ui.Item(form, "newToolStripMenuItem"), Ui.File(Path.Combine(dir, "other.agx")));
             Assert.Empty(Nodes);
@@ -194,6 +199,11 @@ namespace Agraph.Tests
             Nodes[0].Text = "Porch";
             Ui.Item(form, "saveToolStripMenuItem");
             Assert.Contains("Porch", File.ReadAllText(Path.Combine(dir, "house.agx")));
+
+            // A file name with no extension, as the command line can give, opens with no error.
+            File.Copy(Path.Combine(dir, "house.agx"), Path.Combine(dir, "house"));
+            Assert.Empty(Ui.Answer(() => entry.loadNodeMode(Path.Combine(dir, "house"))));
+            Assert.Equal("house", Ui.Get<string>(canvas, "fileName"));
         }
 
         [Fact]
@@ -249,6 +259,7 @@ namespace Agraph.Tests
             Assert.Equal(new Size(300, 400), canvas.BackgroundImage.Size);
             Ui.Item(form, "clearBackgroundToolStripMenuItem");
             Assert.Null(canvas.BackgroundImage);
+            Ui.Item(form, "rotateToolStripMenuItem");
         }
 
         [Fact]
@@ -287,7 +298,9 @@ namespace Agraph.Tests
             string summary = File.ReadAllText(Path.Combine(dir, "house.agx_summary.html"));
             Assert.Contains("<td>1,00</td>", summary);
             Assert.Contains("house.agx_summary.html", summary);
-            Assert.Contains("<td>2</td>", File.ReadAllText(Path.Combine(dir, "house.agx_distance.html")));
+            string distance = File.ReadAllText(Path.Combine(dir, "house.agx_distance.html"));
+            Assert.Contains("<td>2</td>", distance);
+            Assert.Contains("<td> = 0,67</td>", distance);
             Assert.Contains("<b>NCn</b>", File.ReadAllText(Path.Combine(dir, "house.agx_connections.html")));
         }
 

@@ -118,6 +118,14 @@ namespace Agraph.Tests
 
             Assert.Equal(l[0].getMatrixIndex(0), l[1].getMatrixIndex(0));
             Assert.Equal(new[] { 0, 0, 1, 2, 3 }, l.Select(line => line.getMatrixIndex(0)));
+
+            // Depth from the last line counts the merged pair as one line, three steps away.
+            OnLine(250, 200, "MakeRoot_Click");
+            Ui.Item(form, "byDepthFromRootLineToolStripMenuItem");
+            System.Func<AgraphLine, int> colour = line => Ui.Get<Color>(line.getSegment(0), "temperatureColor").ToArgb();
+            Assert.Equal(Color.FromArgb(255, 8, 0).ToArgb(), colour(l[4]));
+            Assert.Equal(Color.FromArgb(254, 255, 65).ToArgb(), colour(l[3]));
+            Assert.Equal(Color.FromArgb(82, 0, 128).ToArgb(), colour(l[1]));
         }
 
         [Fact]
