@@ -288,6 +288,9 @@ namespace Agraph.Tests
             string[] dxf = File.ReadAllLines(Path.Combine(dir, "plan.dxf"));
             Assert.Equal("LINE", dxf[5]);
             Assert.Equal("300", dxf[13]);
+            // Export leaves the drawing's name, so Save still writes beside it.
+            Ui.Item(form, "saveToolStripMenuItem");
+            Assert.True(File.Exists(Path.Combine(dir, "plan.agx")));
         }
 
         [Fact]
