@@ -20,10 +20,10 @@ namespace Agraph.Canvas
         Color temperatureColor = Color.White;
 
         /// <summary>
-        /// Despite its name, this holds the top-left corner of the circle's bounding square. The
-        /// CenterPoint property converts to and from the real centre.
+        /// The top-left corner of the circle's bounding square. The CenterPoint property converts
+        /// to and from the real centre.
         /// </summary>
-        Point centerPoint;
+        Point topLeft;
         Rectangle hull;
         Rectangle unconnectedMarking;
         int diameter = 20;
@@ -68,8 +68,8 @@ namespace Agraph.Canvas
         /// </summary>
         public void createHull()
         {
-            int x = centerPoint.X;
-            int y = centerPoint.Y;
+            int x = topLeft.X;
+            int y = topLeft.Y;
             // The marker is inset 1 px so it sits just inside the circle's bounding square.
             unconnectedMarking = new Rectangle(x + 1, y + 1, diameter - 2, diameter - 2);
             if (x > 4) x -= 4;
@@ -140,18 +140,15 @@ namespace Agraph.Canvas
         {
             get
             {
-                Point p = centerPoint;
+                Point p = topLeft;
                 p.Offset(diameter / 2, diameter / 2);
                 return p;
             }
             set
             {
-                if (value.GetType() == typeof(Point))
-                {
-                    centerPoint = value;
-                    centerPoint.Offset(-(diameter / 2), -(diameter / 2));
-                    createHull();
-                }
+                topLeft = value;
+                topLeft.Offset(-(diameter / 2), -(diameter / 2));
+                createHull();
             }
         }
 
@@ -181,8 +178,7 @@ namespace Agraph.Canvas
             else
                 drawColor = fillColor;
 
-            Brush unconnectedBrush = new SolidBrush(drawColor);
-            Brush fillBrush = new SolidBrush(borderColor);
+            Brush fillBrush = new SolidBrush(drawColor);
             Pen pen = new Pen(borderColor, 1.0f);
             Pen selectedPen = new Pen(selectedColor, 2.0f);
             Pen cancelNode = new Pen(borderColor, 3.0f);
@@ -199,43 +195,42 @@ namespace Agraph.Canvas
 
             Brush textBrush = new SolidBrush(textColor);
 
-            g.FillEllipse(unconnectedBrush, centerPoint.X, centerPoint.Y,
+            g.FillEllipse(fillBrush, topLeft.X, topLeft.Y,
                                 diameter, diameter);
-            g.DrawEllipse(pen, centerPoint.X, centerPoint.Y,
+            g.DrawEllipse(pen, topLeft.X, topLeft.Y,
                                 diameter - 1, diameter - 1);
 
             // This is half the side of the square inscribed in the circle, so the inactive cross
             // ends on the circle at 45 degrees. For diameter 20, it is 20 / 2.83, which is about
             // 7.07, rounded to 7.
             int adjustment = Convert.ToInt32(diameter / (2 * Math.Sqrt(2)));
-            // The cross coordinates add the radius because centerPoint is the top-left corner, not
-            // the centre.
+            // The cross coordinates add the radius to go from topLeft to the centre.
             int radius = Convert.ToInt32(diameter / 2.0);
 
             if (nodeIsActive == false)
             {
-                g.DrawLine(cancelNode, centerPoint.X - adjustment + radius, centerPoint.Y - adjustment + radius,
-                                centerPoint.X + adjustment + radius - 1, centerPoint.Y + adjustment + radius - 1);
-                g.DrawLine(cancelNode, centerPoint.X + adjustment + radius, centerPoint.Y - adjustment +radius, 
-                                centerPoint.X - adjustment + radius, centerPoint.Y + adjustment + radius);
+                g.DrawLine(cancelNode, topLeft.X - adjustment + radius, topLeft.Y - adjustment + radius,
+                                topLeft.X + adjustment + radius - 1, topLeft.Y + adjustment + radius - 1);
+                g.DrawLine(cancelNode, topLeft.X + adjustment + radius, topLeft.Y - adjustment +radius, 
+                                topLeft.X - adjustment + radius, topLeft.Y + adjustment + radius);
             }
 
             if (selected)
-                g.DrawEllipse(selectedPen, centerPoint.X, centerPoint.Y,
+                g.DrawEllipse(selectedPen, topLeft.X, topLeft.Y,
                                     diameter - 1, diameter - 1);
 
             if (drawNumber)
             {
                 if (code == String.Empty)
                     g.DrawString(index.ToString(), drawFont, textBrush,
-                        new PointF(centerPoint.X + diameter / 4, centerPoint.Y + diameter / 4));
+                        new PointF(topLeft.X + diameter / 4, topLeft.Y + diameter / 4));
                 else
                     g.DrawString(code, drawFont, textBrush,
-                        new PointF(centerPoint.X + diameter / 4, centerPoint.Y + diameter / 4));
+                        new PointF(topLeft.X + diameter / 4, topLeft.Y + diameter / 4));
             }
 
             g.DrawString(text, drawFont, textBrush,
-                new PointF(centerPoint.X + diameter, centerPoint.Y - 8 + diameter / 2));
+                new PointF(topLeft.X + diameter, topLeft.Y - 8 + diameter / 2));
 
             // The marker needs both no connections and an earlier ShowIfUnconnected call.
             if (connections < 1 && showUnconnected)
@@ -248,11 +243,10 @@ namespace Agraph.Canvas
                 Font smallFont = new Font("Verdana", 8);
                 Color rootTextColor = Color.FromArgb(245, 50, 50);
                 Brush rootBrush = new SolidBrush(rootTextColor);
-                g.DrawString("r", smallFont, rootBrush, new PointF(centerPoint.X + diameter*7/8, centerPoint.Y - diameter/6));
+                g.DrawString("r", smallFont, rootBrush, new PointF(topLeft.X + diameter*7/8, topLeft.Y - diameter/6));
                 smallFont.Dispose();
                 rootBrush.Dispose();
             }
-            unconnectedBrush.Dispose();
             fillBrush.Dispose();
             pen.Dispose();
             selectedPen.Dispose();
@@ -268,12 +262,9 @@ namespace Agraph.Canvas
 
         public override bool Hit(Rectangle bound)
         {
-            bool hit = false;
             // IntersectsWith also covers full containment, so a rubber-band box that touches any
             // part of the hull selects the node.
-            if (bound.Contains(this.hull) || bound.IntersectsWith(this.hull))
-                hit = true;
-            return hit;
+            return bound.Contains(this.hull) || bound.IntersectsWith(this.hull);
         }
 
         public override void Select(bool selected)
