@@ -744,8 +744,8 @@ namespace Agraph
                     Out.WriteAttributeString("red", Convert.ToString(n.FillColor.R));
                     Out.WriteAttributeString("green", Convert.ToString(n.FillColor.G));
                     Out.WriteAttributeString("blue", Convert.ToString(n.FillColor.B));
-                    Out.WriteAttributeString("active", Convert.ToString(((Node)d).IsActive));
-                    Out.WriteAttributeString("nodeIsRoot", Convert.ToString(((Node)d).isRoot));
+                    Out.WriteAttributeString("active", Convert.ToString(n.IsActive));
+                    Out.WriteAttributeString("nodeIsRoot", Convert.ToString(n.isRoot));
                     Out.WriteEndElement();
                 }
                 if (d.GetType() == typeof(Connector))
@@ -754,7 +754,7 @@ namespace Agraph
                     Out.WriteStartElement("connector");
                     Out.WriteAttributeString("firstNode", c.FirstNode.Index.ToString());
                     Out.WriteAttributeString("secondNode", c.SecondNode.Index.ToString());
-                    Out.WriteAttributeString("active", Convert.ToString(((Connector)d).IsActive));
+                    Out.WriteAttributeString("active", Convert.ToString(c.IsActive));
                     Out.WriteEndElement();
                 }
             }
@@ -974,7 +974,6 @@ namespace Agraph
                             }
                         }
                     }
-                    p.Offset(0, 0);
                     selectedItem.SetPosition(p);
                     bounds = canvasItems.MergeRectangles(bounds, ((Node)selectedItem).Hull());
                     Invalidate(bounds);

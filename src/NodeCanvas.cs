@@ -407,17 +407,14 @@ namespace Agraph
         private void MainToolBarExport_Click(object sender, EventArgs e)
         {
             Bitmap bitmapOut = agraphCanvasControl.SaveAsBitmap();
-            Image imageOut = bitmapOut;
             SaveFileDialog saveFileDialogPng = new SaveFileDialog();
             if(fileName != string.Empty)
             {
-                FileInfo fi = new FileInfo(fileName);
-                string name2 = fi.Name;
                 // The default export name is the graph's file name without its extension. For
                 // example, "plan.agx" becomes "plan".
-                saveFileDialogPng.FileName = Path.GetFileNameWithoutExtension(name2);
+                saveFileDialogPng.FileName = Path.GetFileNameWithoutExtension(fileName);
             }
-            saveFileDialogPng.Filter = "JPEG Image|*.jpg|Bitmap Image|*.bmp|Gif Image|*.gif|Tiff Image|*.tiff"; ;
+            saveFileDialogPng.Filter = "JPEG Image|*.jpg|Bitmap Image|*.bmp|Gif Image|*.gif|Tiff Image|*.tiff";
             saveFileDialogPng.Title = "Save an Image File";
             DialogResult dia = saveFileDialogPng.ShowDialog();
             
@@ -428,16 +425,16 @@ namespace Agraph
                 switch (saveFileDialogPng.FilterIndex)
                 {
                     case 1:
-                        imageOut.Save(str, ImageFormat.Jpeg);
+                        bitmapOut.Save(str, ImageFormat.Jpeg);
                         break;
                     case 2:
-                        imageOut.Save(str, ImageFormat.Bmp);
+                        bitmapOut.Save(str, ImageFormat.Bmp);
                         break;
                     case 3:
-                        imageOut.Save(str, ImageFormat.Gif);
+                        bitmapOut.Save(str, ImageFormat.Gif);
                         break;
                     case 4:
-                        imageOut.Save(str, ImageFormat.Tiff);
+                        bitmapOut.Save(str, ImageFormat.Tiff);
                         break;
                 }
                 str.Close();
@@ -455,7 +452,6 @@ namespace Agraph
             DialogResult dia = openAgraphFileDialog.ShowDialog(); 
             if (dia == DialogResult.OK)
             {
-                string filepath = openAgraphFileDialog.FileName;
                 Stream str = null;
                 try
                 {
@@ -466,11 +462,8 @@ namespace Agraph
                     RectangleF backgroundRec = new RectangleF(0, 0, agraphCanvasControl.BackgroundImage.Width, agraphCanvasControl.BackgroundImage.Height);
                     gr.FillRectangle(Brushes.White, backgroundRec);
                     RectangleF orgRect = new RectangleF(0, 0, imageIn.Width, imageIn.Height);
-                    int minWidth = Math.Min(agraphCanvasControl.BackgroundImage.Width, imageIn.Width);
-                    int minHeight = Math.Min(agraphCanvasControl.BackgroundImage.Height, imageIn.Height);
                     double backX = agraphCanvasControl.BackgroundImage.Width / (double)agraphCanvasControl.BackgroundImage.Height;
                     double imageX = imageIn.Width / (double)imageIn.Height;
-                    double temp2 = imageX / backX;
                     // A wider image fills the width and its height shrinks. For example, a 600x400
                     // canvas (ratio 1.5) with an 800x400 image (ratio 2) draws at 600x300. A
                     // taller image fills the height and its width shrinks instead.
