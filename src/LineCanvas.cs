@@ -109,7 +109,6 @@ namespace Agraph
 
 		private string backgroundImageFileName = string.Empty;
 		private float currentZoom = 1.0f;
-		private Point move = new Point(-50,50);
 
 		/// <summary>
 		/// Converts between the panel's scroll offset and the content point shown at the centre of
@@ -158,8 +157,6 @@ namespace Agraph
 			agraphCanvasControl.Clear();
 			agraphCanvasControl.SetZoom(1);
 			agraphCanvasControl.FileName = stream.FileName();
-
-			double version = stream.Version();
 
 			// Like the colour mode below, the flag is held and set only after the lines are loaded.
 			bool showRoot = stream.getBool();
@@ -240,8 +237,8 @@ namespace Agraph
 		{
 			// The scroll position is saved before the message box and restored after it, so
 			// showing the box leaves the view where it was.
-			int scrollX = -(int)AgraphViewPanel.AutoScrollPosition.X;
-			int scrollY = -(int)AgraphViewPanel.AutoScrollPosition.Y;
+			int scrollX = -AgraphViewPanel.AutoScrollPosition.X;
+			int scrollY = -AgraphViewPanel.AutoScrollPosition.Y;
 			
 			MessageBox.Show("This software is developed by Alex Example and Sam Sample for drawing space syntax graphs and for doing space syntax calculations. For information about the software and the terms for use see http://university.example/research","About",MessageBoxButtons.OK,MessageBoxIcon.Information);
 			
@@ -331,7 +328,6 @@ namespace Agraph
 
 			if (result == DialogResult.OK)
 			{
-				string fName = openAgraphFileDialog.FileName;
 				System.IO.Stream stream = null;
 				try
 				{
@@ -407,7 +403,6 @@ namespace Agraph
 		private void MainToolBarExport_Click(object sender, System.EventArgs e)
 		{
 			Bitmap export = agraphCanvasControl.SaveAsBitmap();
-			Image exportImage = export;
 
 			SaveFileDialog saveDialog = new SaveFileDialog();
 
@@ -433,16 +428,16 @@ namespace Agraph
 				switch (saveDialog.FilterIndex) 
 				{
 					case 1 :
-						exportImage.Save(fs, System.Drawing.Imaging.ImageFormat.Jpeg);
+						export.Save(fs, System.Drawing.Imaging.ImageFormat.Jpeg);
 						break;
 					case 2:
-						exportImage.Save(fs, System.Drawing.Imaging.ImageFormat.Bmp);
+						export.Save(fs, System.Drawing.Imaging.ImageFormat.Bmp);
 						break;
 					case 3:
-						exportImage.Save(fs, System.Drawing.Imaging.ImageFormat.Gif);
+						export.Save(fs, System.Drawing.Imaging.ImageFormat.Gif);
 						break;
 					case 4:
-						exportImage.Save(fs, System.Drawing.Imaging.ImageFormat.Tiff);
+						export.Save(fs, System.Drawing.Imaging.ImageFormat.Tiff);
 						break;
 					// DXF output goes through AgraphFileStream rather than Image.Save. The first
 					// stream is closed so the dialog can open the file again for writing.
@@ -468,7 +463,6 @@ namespace Agraph
 			DialogResult result = openAgraphFileDialog.ShowDialog();
 			if (result == DialogResult.OK)
 			{
-				string fName = openAgraphFileDialog.FileName;
 				System.IO.Stream stream = null;
 				try
 				{
@@ -477,7 +471,7 @@ namespace Agraph
 					// The DXF lines are read in full before the stream closes. They are then
 					// loaded into the canvas without clearing it first.
 					agx.LoadLinesFromDXF(); 
-					stream.Close();;
+					stream.Close();
 					agraphCanvasControl.LoadFromAgraphStream(agx);
 					// After import, the view is zoomed and centred on all lines, the same as "Zoom
 					// all lines".

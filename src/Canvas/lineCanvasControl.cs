@@ -629,10 +629,6 @@ namespace Agraph.Canvas
             matrixCache = null;
         }
 
-        private void setCenterpoint(PointF center)
-        {
-        }
-
         /// <summary>
         /// Requires a selected line. The line is unlinked before it leaves the list so no other
         /// line keeps a link to it, and its area is invalidated before currentLine is cleared since
@@ -675,11 +671,11 @@ namespace Agraph.Canvas
 
         public double distance(Point p1, Point p2)
         {
-            return Math.Sqrt(Math.Pow((double)(p1.X - p2.X), 2) + Math.Pow((double)(p1.Y - p2.Y), 2));
+            return Math.Sqrt(Math.Pow(p1.X - p2.X, 2) + Math.Pow(p1.Y - p2.Y, 2));
         }
         public double distance(PointF p1, PointF p2)
         {
-            return Math.Sqrt(Math.Pow((double)(p1.X - p2.X), 2) + Math.Pow((double)(p1.Y - p2.Y), 2));
+            return Math.Sqrt(Math.Pow(p1.X - p2.X, 2) + Math.Pow(p1.Y - p2.Y, 2));
         }
         
         #endregion
@@ -776,7 +772,6 @@ namespace Agraph.Canvas
             double CVMin = matrixCache.getCVMin();
 
             int rootId = -1;
-            bool rootActive = true;
             double maxD = 1;
 
             if (lineColorMode == 4)
@@ -787,7 +782,6 @@ namespace Agraph.Canvas
                     if (((AgraphLine)lines[i]).IsRoot)
                     {
                         rootId = ((AgraphLine)lines[i]).getMatrixIndex(0);
-                        rootActive = true;
                         break;
                     }
                 }
@@ -813,9 +807,8 @@ namespace Agraph.Canvas
                 }
             }
 
-            // The assignment inside the condition records whether a root was found; with no root
-            // nothing is recoloured and only the message is shown.
-            if (lineColorMode == 4 && (rootActive = rootId >= 0) == false)
+            // With no root nothing is recoloured and only the message is shown.
+            if (lineColorMode == 4 && rootId < 0)
             {
                 System.Windows.Forms.MessageBox.Show("Calculating distance from root, but root is inactive", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
@@ -933,7 +926,6 @@ namespace Agraph.Canvas
                 ma.SetActive(true, i);
             }
 
-            int errors = 0;
             foreach (AgraphLine l in lines)
             {
                 int nr = l.getNrOfSegments();
@@ -963,9 +955,6 @@ namespace Agraph.Canvas
                                 MessageBox.Show("Writing: " + curindex.ToString() + ", " + conindex.ToString(), "Analyzer", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             else
                             {
-                                // This counter counts connections written to the matrix, not
-                                // failures.
-                                errors++;
                                 // Connections are written in both directions so the matrix stays
                                 // symmetric even when only one side holds the link.
                                 ma.SetConnection(true, curindex, conindex);
@@ -1061,10 +1050,9 @@ namespace Agraph.Canvas
             foreach (AgraphLine l in lines)
                 l.generateLineSegments();
 
-            int i2 = 0;
             foreach (AgraphLine l in lines)
             {
-                i2 += l.attachLineSegments();
+                l.attachLineSegments();
             }
 
             foreach (AgraphUnion u in unions)
