@@ -19,7 +19,6 @@ namespace Agraph.Canvas
 
     private uint id;
 
-    private Color temperatureColor = Color.White;
     private Color customColor = Color.Black;
 
     private bool invalidated = true;
@@ -250,12 +249,12 @@ namespace Agraph.Canvas
     }
     public int updateIndex(int index)
     {
-      int help = index;
+      int next = index;
       foreach(AgraphLineSegment segment in lineSegments)
       {
-        help = segment.updateIndex(help);
+        next = segment.updateIndex(next);
       }
-      return help;
+      return next;
     }
     public int getMatrixIndex(int index) {return ((AgraphLineSegment)lineSegments[index]).getIndex();}
 
@@ -318,16 +317,12 @@ namespace Agraph.Canvas
     public PointF getOriginalFirstPoint() {return originalFirstPoint;}
     public PointF getOriginalSecondPoint() {return originalSecondPoint;}
 
-    private double length() { return Math.Sqrt(Math.Pow((firstPoint.X-secondPoint.X),2)+Math.Pow((firstPoint.Y-secondPoint.Y),2));}
-
     // Proximity
     public ArrayList proximity()
     {
       ArrayList result = new ArrayList();
-      Size arrowHeadSize = new Size(6,6);
       Size size2 =new Size(15,15);
 
-      float lineLength = (float)length();
       result.Add(new RectangleF(new PointF(firstPoint.X-7,firstPoint.Y-7),size2));
       result.Add(new RectangleF(new PointF(secondPoint.X-7,secondPoint.Y-7),size2));
       
@@ -335,8 +330,8 @@ namespace Agraph.Canvas
       {
         if(link.Connected == false)
         {
-          PointF intersent = link.intersection();
-          result.Add(new RectangleF(new PointF(intersent.X-7,intersent.Y-7),size2));
+          PointF crossing = link.intersection();
+          result.Add(new RectangleF(new PointF(crossing.X-7,crossing.Y-7),size2));
         }
       }
 
@@ -505,7 +500,7 @@ namespace Agraph.Canvas
       }
       if(isRoot && drawRoot)
       {
-        g.DrawString("r",rootFont,rootBrush,new PointF((float)rootPoint.X,(float)rootPoint.Y));
+        g.DrawString("r",rootFont,rootBrush,rootPoint);
       }
     }
 
@@ -576,8 +571,7 @@ namespace Agraph.Canvas
 
     public override bool Hit(Rectangle rect)
     {
-      bool hit = false;
-      return hit;
+      return false;
     }
 
     public override void Select(bool selected)

@@ -172,7 +172,7 @@ namespace Agraph.Canvas
                 {
                     union.MatrixIndex = index;
                     matrixIndex = index;
-                    return index = index + 1;
+                    return index + 1;
                 }
                 matrixIndex = union.MatrixIndex;
                 return index;
@@ -196,8 +196,8 @@ namespace Agraph.Canvas
         /// <returns>length of segment</returns>
         private double length()
         {
-            return Math.Sqrt(Math.Pow((double)(startPoint.X - stopPoint.X), 2)
-                            + Math.Pow((double)(startPoint.Y - stopPoint.Y), 2));
+            return Math.Sqrt(Math.Pow(startPoint.X - stopPoint.X, 2)
+                            + Math.Pow(startPoint.Y - stopPoint.Y, 2));
         }
 
         /// <summary>
