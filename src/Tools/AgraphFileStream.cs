@@ -321,7 +321,7 @@ namespace Agraph.Tools
         {
             lineSerial = 1;
             int signature = 0;
-            int breite = 0;
+            int count = 0;
             BinaryReader streamReader = new BinaryReader(fileStream);
             signature = streamReader.ReadInt32();
             // Signature and version are always read; with a wrong signature nothing else is read
@@ -333,28 +333,28 @@ namespace Agraph.Tools
             version = streamReader.ReadDouble();
             if (fileHeaderCorrect)
             {
-                breite = streamReader.ReadInt32();
-                for (int i = 0; i < breite; i++)
+                count = streamReader.ReadInt32();
+                for (int i = 0; i < count; i++)
                 {
                     ints.Add(streamReader.ReadInt32());
                 }
-                breite = streamReader.ReadInt32();
-                for (int i = 0; i < breite; i++)
+                count = streamReader.ReadInt32();
+                for (int i = 0; i < count; i++)
                 {
                     doubles.Add(streamReader.ReadDouble());
                 }
-                breite = streamReader.ReadInt32();
-                for (int i = 0; i < breite; i++)
+                count = streamReader.ReadInt32();
+                for (int i = 0; i < count; i++)
                 {
                     bools.Add(streamReader.ReadBoolean());
                 }
-                breite = streamReader.ReadInt32();
-                for (int i = 0; i < breite; i++)
+                count = streamReader.ReadInt32();
+                for (int i = 0; i < count; i++)
                 {
                     strings.Add(streamReader.ReadString());
                 }
-                breite = streamReader.ReadInt32();
-                for (int i = 0; i < breite; i++)
+                count = streamReader.ReadInt32();
+                for (int i = 0; i < count; i++)
                 {
                     float x1 = (float) streamReader.ReadDouble();
                     float y1 = (float) streamReader.ReadDouble();
@@ -388,23 +388,23 @@ namespace Agraph.Tools
                 int rootLine = streamReader.ReadInt32();
                 // An index outside the lines just read, including -1, leaves no line marked as
                 // root.
-                if (rootLine > -1 && rootLine < breite)
+                if (rootLine > -1 && rootLine < count)
                 {
                     ((AgraphLine) lines[rootLine]).IsRoot = true;
                 }
                 // Version 1.0 files end after the root index.
                 if (version > 1)
                 {
-                    breite = streamReader.ReadInt32();
-                    for (int i = 0; i < breite; i++)
+                    count = streamReader.ReadInt32();
+                    for (int i = 0; i < count; i++)
                     {
                         uint first = (uint) streamReader.ReadInt32();
                         uint second = (uint) streamReader.ReadInt32();
                         bool conn = streamReader.ReadBoolean();
                         links.Add(new AgraphLink(first, second, conn));
                     }
-                    breite = streamReader.ReadInt32();
-                    for (int i = 0; i < breite; i++)
+                    count = streamReader.ReadInt32();
+                    for (int i = 0; i < count; i++)
                     {
                         AgraphUnion union = new AgraphUnion();
                         int l = streamReader.ReadInt32();
@@ -477,7 +477,6 @@ namespace Agraph.Tools
         {
             int count = 0;
             lineSerial = 1;
-            BinaryReader streamReader = new BinaryReader(fileStream);
             StreamReader sRead = new StreamReader(fileStream);
             string temp = "";
             string last = "";

@@ -112,7 +112,7 @@ namespace Agraph.Tools
 			// Filling all of them equals activeNodes squared. For example, 4 active nodes give 16
 			// cells.
 			int nodes = connections.GetUpperBound(0)+1,i,j,k, matrixSum, activeNodes = 0,
-				notConnectedPairs,tmp,maxK;
+				activeCells,tmp,maxK;
 			// A locality distance above 1 limits the paths followed to maxDist steps, rounded;
 			// every node is still taken into account.
 			maxK = nodes;
@@ -121,7 +121,7 @@ namespace Agraph.Tools
 			for(i=0;i<nodes;i++)
 				if(Convert.ToBoolean(isNodeActive.GetValue(i)))
 					activeNodes ++;
-			notConnectedPairs = activeNodes*activeNodes;
+			activeCells = activeNodes*activeNodes;
 			matrixSum = 0;
 			for(i=0;i<nodes;i++)
 			{
@@ -150,7 +150,7 @@ namespace Agraph.Tools
 			}
 			// The loop stops early once every active cell is filled. Otherwise k runs up to
 			// maxK-1: nodes-1, the longest possible shortest path, or the locality distance.
-			for(k=2;k<maxK && matrixSum < notConnectedPairs;)
+			for(k=2;k<maxK && matrixSum < activeCells;)
 			{
 				for(i=0;i<nodes;i++)
 				{
@@ -176,7 +176,7 @@ namespace Agraph.Tools
 				k++;
 			}
 			// Cells still unfilled mean that some active pair has no path between them.
-			if(matrixSum<notConnectedPairs)
+			if(matrixSum<activeCells)
 				unconnectedNodes = true;
 		}
 
@@ -190,11 +190,11 @@ namespace Agraph.Tools
 		{ 
 			unconnectedNodes = false;
 			int nodes = connections.GetUpperBound(0)+1,i,j,k, matrixSum, activeNodes = 0,
-				notConnectedPairs;
+				activeCells;
 			for(i=0;i<nodes;i++)
 				if(Convert.ToBoolean(isNodeActive.GetValue(i)))
 					activeNodes ++;
-			notConnectedPairs = activeNodes*activeNodes;
+			activeCells = activeNodes*activeNodes;
 			matrixSum = 0;
 			ArrayList l1 = new ArrayList();
 			ArrayList l2 = new ArrayList();
@@ -230,55 +230,54 @@ namespace Agraph.Tools
 					}
 				}
 			}
-			ArrayList temp = l1;
-			ArrayList temp2 = l2;
-			// temp holds the pairs found at distance k-1 and temp2 collects those found at
-			// distance k. The lists swap every round, and the one being filled is cleared first.
+			ArrayList frontier, nextFrontier;
+			// frontier holds the pairs found at distance k-1 and nextFrontier collects those found
+			// at distance k. The lists swap every round, and the one being filled is cleared first.
 			bool switcher = true;
-			for(k=2;k<nodes && matrixSum < notConnectedPairs;k++)
+			for(k=2;k<nodes && matrixSum < activeCells;k++)
 			{
 				if(switcher)
 				{
-					temp = l1;
-					temp2 = l2;
+					frontier = l1;
+					nextFrontier = l2;
 				}
 				else
 				{
-					temp = l2;
-					temp2 = l1;
+					frontier = l2;
+					nextFrontier = l1;
 				}
 				switcher = !switcher;
-				temp2.Clear();
-				foreach(LcPath tmpo in temp)
+				nextFrontier.Clear();
+				foreach(LcPath path in frontier)
 				{
 					// A neighbour e of "from" is k steps from "to" if that cell has not yet been
 					// reached.
-					foreach(int e in (ArrayList)vertexList[tmpo.from])
+					foreach(int e in (ArrayList)vertexList[path.from])
 					{
-						if((int)distances.GetValue(e,tmpo.to) > k)
+						if((int)distances.GetValue(e,path.to) > k)
 						{
-							temp2.Add(new LcPath(e,tmpo.to));
-							distances.SetValue(k,e,tmpo.to);
-							distances.SetValue(k,tmpo.to,e);
+							nextFrontier.Add(new LcPath(e,path.to));
+							distances.SetValue(k,e,path.to);
+							distances.SetValue(k,path.to,e);
 							matrixSum+=2;
 						}
 					}
 					// The same extension is made from the other end of the pair: a neighbour e of
 					// "to" is k steps from "from".
-					foreach(int e in (ArrayList)vertexList[tmpo.to])
+					foreach(int e in (ArrayList)vertexList[path.to])
 					{
-						if((int)distances.GetValue(tmpo.from,e)>k)
+						if((int)distances.GetValue(path.from,e)>k)
 						{
-							temp2.Add(new LcPath(tmpo.from,e));
-							distances.SetValue(k,tmpo.from,e);
-							distances.SetValue(k,e,tmpo.from);
+							nextFrontier.Add(new LcPath(path.from,e));
+							distances.SetValue(k,path.from,e);
+							distances.SetValue(k,e,path.from);
 							matrixSum+=2;
 						}
 					}
 					
 				}
 			}
-			if(matrixSum<notConnectedPairs)
+			if(matrixSum<activeCells)
 				unconnectedNodes = true;
 		}
 
@@ -553,7 +552,7 @@ namespace Agraph.Tools
 					for(int l=connections.GetLowerBound(1);l<=connections.GetUpperBound(1);l++)
 					{
 						builder.Append("<td>");
-						if(Convert.ToBoolean(Convert.ToBoolean(isNodeActive.GetValue(l))))
+						if(Convert.ToBoolean(isNodeActive.GetValue(l)))
 							builder.Append(Convert.ToInt32(connections.GetValue(k,l)));
 						else
 							builder.Append("-");
