@@ -421,6 +421,7 @@ namespace Agraph
             removeItems.Clear();
             items.Clear();
             removeItems = null;
+            selectedItem = null;
             Invalidate();
             nodeCount = 0;
         }

@@ -280,8 +280,11 @@ namespace Agraph.Tests
             Ui.Item(form, "clearConnectionsToolStripMenuItem");
             Assert.Empty(Connectors);
             Assert.Equal(3, Nodes.Length);
+            Ui.Item(form, "toolStripButtonNewNode");
+            Press(MouseButtons.Left, 237, 412);
             Ui.Item(form, "clearAllToolStripMenuItem");
             Assert.Empty(Nodes);
+            Assert.Equal(-1, canvas.GetselectedNodeIndex());
         }
 
         [Fact]
