@@ -409,21 +409,7 @@ namespace Agraph
 
         public void RemoveAll()
         {
-            ArrayList removeItems = new ArrayList();
-            foreach (Drawable d in items)
-            {
-                removeItems.Add(d);
-            }
-            foreach (Drawable d in removeItems)
-            {
-                items.Remove(d);
-            }
-            removeItems.Clear();
-            items.Clear();
-            removeItems = null;
-            selectedItem = null;
-            Invalidate();
-            nodeCount = 0;
+            Clear();
         }
 
         public MatrixAnalyzer GetMatrixAnalyzer()
