@@ -61,18 +61,6 @@ namespace Agraph.Tools
             return fileInfo.FullName;
         }
 
-        //returns true if no data has been added to this object
-        public bool IsEmpty()
-        {
-            bool retVal = true;
-            if (bools.Count > 0) retVal = false;
-            if (ints.Count > 0) retVal = false;
-            if (doubles.Count > 0) retVal = false;
-            if (lines.Count > 0) retVal = false;
-            if (strings.Count > 0) retVal = false;
-            return retVal;
-        }
-
         //returns true if the agraph-filestandard was recognized
         public bool FileSupported()
         {
@@ -420,19 +408,6 @@ namespace Agraph.Tools
                     }
                 }
             }
-        }
-
-        //replaces the decimal point of a float value with a decimal comma
-        public string convertRegional(string value)
-        {
-            int pos = value.IndexOf(".");
-            if (!(pos >= (value.Length - 1) || pos <= 0))
-            {
-                string pre = value.Substring(0, pos);
-                string post = value.Substring(pos + 1, value.Length - 1 - pos);
-                value = pre + "," + post;
-            }
-            return value;
         }
 
         //saves lines to an autocad dxf file
